@@ -345,6 +345,7 @@ public string GetBasePath() {
 
 	GooglePlayGames.PlayGamesPlatform.Activate();
 	ScoreBoard.SelectLeaderboard ();
+	ScoreBoard.Start ();
 
 		if (!ScoreBoard.IsRestart) {
 						if (!Social.localUser.authenticated) {

@@ -79,7 +79,7 @@ public class GameAchievement
 				progress = value;
 				PlayerPrefs.SetFloat(persistName, progress.Value);
 				if(progress.Value >= 100.0f && next != null) {
-					if(next.Unrevealed) {
+					if(!next.Unrevealed) {
 						next.Reveal();
 					}
 				}
@@ -259,7 +259,7 @@ public static class GameAchievements
 
 	public static int RealTopScore {
 		get {
-			return topScores [ScoreBoard.Difficulty].MinScore;
+			return topScores [ScoreBoard.Difficulty].RealScore;
 		}
 	}
 

@@ -162,7 +162,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		if (GameFinished)
 			return;
-		bool mask = (collision.gameObject.layer & whatIsGround.value) != 0;
+		bool mask = ((1 << collision.gameObject.layer) & whatIsGround.value) != 0;
 		if (mask) {
 			StartDyingFunc();
 		}
