@@ -45,8 +45,6 @@ namespace UnityEngine {
 			float s = (float)Math.Sin(half);
 			return new Quaternion { x = axis.x * s, y = axis.y * s, z = axis.z * s, w = (float)Math.Cos(half) };
 		}
-
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ", " + w + ")"; }
 	}
 
 	public struct Color {

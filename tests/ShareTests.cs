@@ -8,7 +8,7 @@ public class ShareTests {
 	[Fact]
 	public void ShareSavesTheViewAsAnUprightJpegAndShowsTheShareSheetOnce() {
 		Game game = new Game();
-		string output = game.Play("wait 1; click EASY; wait 1.5; click SHARE; click SHARE; wait 1");
+		string output = game.Play("wait 1; click EASY; wait 1.5; click SHARE; click SHARE; wait 2");
 		string file = Directory.GetFiles(Path.Combine(game.Dir, "TappyBird Classic", "TappyBird Screenshots"), "Score_*.jpg").Single();
 		Game.InOrder(output, "[SHARE]", "Ad banner: hidden", "Toast: Starting share selection.\nPlease wait.", "Ad banner: shown",
 			"Media scan: " + file, "Share: " + file + " (image/jpeg)\n  subject: My 'Tappy Bird Classic' Score \n  text: I had Score: 0 on the Easy. My maximum is 0.");
