@@ -167,6 +167,9 @@ public class GUIBehaviour : MonoBehaviour {
 	private IEnumerator BroadcastFile (string filename, bool share) {
 		
 		while (!File.Exists (filename)) {
+			if (!takingScreenshot) {
+				yield break;
+			}
 			yield return new WaitForSeconds (0.1f);
 		}
 		
@@ -252,12 +255,15 @@ public string GetBasePath() {
 
 		FindObjectOfType<CameraScript>().ShowAd(true);
 
+		Color[] pixels = tex.GetPixels();
+		Destroy (tex);
+
 		ThreadPool.QueueUserWorkItem((_) => {
 				try {
 						DirectoryInfo dirInfo = new DirectoryInfo (dstPath); 
 						dirInfo.Create();
 		
-						JPGEncoder encoder = new JPGEncoder(tex.GetPixels(), w, h, 90f);
+						JPGEncoder encoder = new JPGEncoder(pixels, w, h, 90f);
 		
 						encoder.doEncoding ();
 
@@ -267,14 +273,14 @@ public string GetBasePath() {
 		
 						// write bytes
 						byte[] pngShot = encoder.GetBytes();
-						using (var stream = File.Create(filename)) {
+						using (var stream = File.Create(filename + ".part")) {
 								stream.Write(pngShot, 0, pngShot.Length);
 								stream.Flush();
 						}
-
-						Destroy (tex);
+						File.Move(filename + ".part", filename);
 				} catch (System.Exception e ) {
 					Debug.Log(DateTime.Now + "SaveScreenshot excepiton " + e.GetType() + " e " + e.Message + " s " + e + "\n");
+					takingScreenshot = false;
 				}
 		});
 		StartCoroutine (BroadcastFile (filename, share));		

@@ -419,6 +419,10 @@ namespace UnityEngine {
 
 		public void Apply() {}
 
-		public Color[] GetPixels() { return pixels; }
+		public Color[] GetPixels() {
+			if (System.Threading.Thread.CurrentThread != Engine.main)
+				throw new Exception("GetPixels can only be called from the main thread.");
+			return pixels;
+		}
 	}
 }

@@ -22,6 +22,15 @@ public class ShareTests {
 	}
 
 	[Fact]
+	public void AFailedSaveLetsALaterShareTryAgain() {
+		Game game = new Game();
+		File.WriteAllText(Path.Combine(game.Dir, "file"), "");
+		string output = game.Play("wait 1; click EASY; wait 1.5; click SHARE; wait 1; click SHARE; wait 1", "EXTERNAL_STORAGE=" + Path.Combine(game.Dir, "file"));
+		Assert.Equal(2, output.Split('\n').Count(l => l == "Toast: Starting share selection."));
+		Assert.DoesNotContain("Share: ", output);
+	}
+
+	[Fact]
 	public void ThePluginTestScreenShowsTheNumberFromThePhonesJavaClass() {
 		string output = new Game().Play("wait 0.1", "", "plugintest");
 		Assert.Equal("--- screen ---\nlabel: 42\n", output);
