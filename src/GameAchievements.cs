@@ -156,14 +156,16 @@ public class GameAchievement
 	}
 
 	void Unlock() {
+		// Progress becomes 100 locally at once, so an unsent or failed report leaves Sent behind and
+		// Resend retries it later.
+		Progress = 100.0f;
+
 		// ignore google play
 		if (!Social.localUser.authenticated) {
 			return;
 		}
 
-		// Progress becomes 100 locally at once, so a failed report leaves Sent behind and Resend
-		// retries it later.
-		Social.ReportProgress(id, Progress = 100.0f, delegate(bool success) {
+		Social.ReportProgress(id, Progress, delegate(bool success) {
 			if(success) {
 				Sent = Progress;
 			}

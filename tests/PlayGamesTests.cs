@@ -2,11 +2,13 @@ using Xunit;
 
 public class PlayGamesTests {
 	[Fact]
-	public void ARefusedSignInToastsThenPlaysWithNothingReported() {
-		string output = new Game().Play("wait 1; click EASY; wait 1.5; click MENU; click ACHIEVEMENTS", "PLAYGAMES_SIGNIN=refuse");
+	public void ARefusedSignInToastsThenPlaysWithNothingReportedButUnlocksKept() {
+		Game game = new Game();
+		string output = game.Play("wait 1; click EASY; wait 1.5; click MENU; click ACHIEVEMENTS", "PLAYGAMES_SIGNIN=refuse");
 		Game.InOrder(output, "Please sign in\n", "Toast: Please sign in to the Google Play Services", "topLabel: TAPPY BIRD",
 			"topLabel: DIED!", "Play Games achievements:\n");
 		Assert.DoesNotContain("ACHIEVEMENT_ID", output);
+		Assert.Contains("achievementFirstBlood=100", game.Prefs);
 	}
 
 	[Fact]
