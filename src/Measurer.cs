@@ -1,8 +1,8 @@
 /*
  * Estimates the pixel size an IMGUI layout would take without drawing it. Callers add text or
  * sizes and wrap groups in Begin/End calls. Each open group is a nested Measurer linked through
- * child, and ending a group adds that group's size into its parent. New clears everything for a
- * fresh measurement.
+ * child, the innermost first: adds go into it, and ending a group adds that group's size into its
+ * parent. New clears everything for a fresh measurement.
  */
 using UnityEngine;
 
@@ -37,7 +37,7 @@ public class Measurer {
 
 	public void Add(Vector2 size) {
 		if (child != null) {
-			child.Add(size);
+			child.ApplySize(size, child.mode);
 			return;
 		}
 		ApplySize(size, mode);
@@ -85,7 +85,8 @@ public class Measurer {
 	}
 
 	void EndState() {
-		ApplySize(child.GetSize(), mode);
+		Measurer parent = child.child ?? this;
+		parent.ApplySize(child.GetSize(), parent.mode);
 		if (child != null)
 			child = child.child;
 	}

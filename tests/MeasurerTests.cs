@@ -21,4 +21,18 @@ public class MeasurerTests {
 		m.Add(new Vector2(1, 1));
 		Assert.Equal(new Vector2(text.x + 4, text.y + 7), m.GetSize());
 	}
+
+	[Fact]
+	public void NestedGroupsAddIntoTheInnermostAndEndIntoTheGroupThatHoldsThem() {
+		Measurer m = new Measurer(Measurer.Direction.Horizontal);
+		m.BeginVertical();
+		m.Add(new Vector2(10, 20));
+		m.BeginHorizontal();
+		m.Add(new Vector2(10, 20));
+		m.Add(new Vector2(5, 30));
+		m.EndHorizontal();
+		m.EndVertical();
+		m.Add(new Vector2(1, 1));
+		Assert.Equal(new Vector2(16, 50), m.GetSize());
+	}
 }
