@@ -24,8 +24,8 @@ public static class Program {
 		AddSound(camera, "click");
 		camera.AddComponent<CameraScript>();
 
-		for (int i = 0; i < 3; i++) {
-			GameObject tile = AddBox("Ground", new Vector3(i * 5.12f, -4.5f, 0), new Vector2(5.12f, 1), new Color(0.87f, 0.85f, 0.58f), true);
+		for (int i = 0; i < 2; i++) {
+			GameObject tile = AddBox("Ground", new Vector3(i * 10.24f, -4.5f, 0), new Vector2(10.24f, 1), new Color(0.87f, 0.85f, 0.58f), true);
 			tile.tag = "Ground";
 			tile.layer = GroundLayer;
 			tile.AddComponent<Ground>();

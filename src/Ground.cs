@@ -25,7 +25,7 @@ public class Ground : MonoBehaviour {
         }
         spawned = true;
         transform.position = 
-            new Vector3(leftMostPos + groundBlockSize / 2,
+            new Vector3(leftMostPos + groundBlockSize,
                         transform.position.y, 
                         transform.position.z);
         RandomFlip();

@@ -54,7 +54,7 @@ public class HoverRun {
 	public readonly string Output, NextRun;
 
 	public HoverRun() {
-		Output = Game.Play("wait 1; click HARD; wait 0.18; " + Game.Hover(30) + "look; wait 1.5; click TOP SCORES; click Start Again!; wait 1.5; click TOP SCORES");
+		Output = Game.Play("wait 1; click HARD; wait 0.18; " + string.Concat(Enumerable.Repeat("tap; wait 0.38; look; ", 30)) + "wait 1.5; click TOP SCORES; click Start Again!; wait 1.5; click TOP SCORES");
 		NextRun = Game.Play("wait 1; click HARD; wait 1.5");
 	}
 }
@@ -69,7 +69,7 @@ public class HoverRunTests : IClassFixture<HoverRun> {
 		Game.InOrder(run.Output, "scoreLabel: Hard SCORE: 0", "scoreLabel: Hard SCORE: 1", "scoreLabel: Hard SCORE: 2",
 			"scoreLabel: Hard SCORE: 3", "scoreLabel: Hard SCORE: 4", "scoreLabel: Hard SCORE: 5\n", "label: SCORE: 5");
 		Assert.Single(run.Output.Split('\n'), l => l == "scoreLabel: Hard SCORE: 5");
-		Assert.DoesNotContain('.', Game.Views(run.Output).Single()[39]);
+		Assert.All(Game.Views(run.Output), view => Assert.DoesNotContain('.', view[39]));
 	}
 
 	[Fact]
