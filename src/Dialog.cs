@@ -181,7 +181,7 @@ public abstract class Dialog
 				}
 				set {
 						location = value;
-						groupRect = new Rect (location.x, location.y, location.x + size.x, location.y + size.y);
+						groupRect = new Rect (location.x, location.y, size.x, size.y);
 						rect = new Rect (0, 0, size.x, size.y);
 				}
 		}

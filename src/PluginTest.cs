@@ -24,7 +24,7 @@ public class PluginTest : MonoBehaviour
 		{
 			//This is the firts area of the GUILayout
 			GUILayout.BeginArea(fullScreenRect);
-			GUI.Label(fullScreenRect,
+			GUI.Label(new Rect(0, 0, fullScreenRect.width, fullScreenRect.height),
 				 pluginTutorialActivityJavaClass.CallStatic<int>("getNumber").ToString());
 			//This ends the first area of the GUILayout
 			GUILayout.EndArea();
