@@ -40,7 +40,7 @@ public class ConfirmExitDialog : Dialog
 
 				GUILayout.BeginVertical ();
 				GUILayout.FlexibleSpace ();
-				GUILayout.Label ("DO YOU REALLY WANT TO EXIT?", GuiSkin.customStyles [1]);
+				GUILayout.Label ("DO YOU REALLY WANT TO EXIT?", GuiSkin.customStyles [CustomStyles.MiddleLabel]);
 				GUILayout.FlexibleSpace ();
 				
 		GUILayout.BeginHorizontal ();

@@ -210,7 +210,7 @@ public abstract class Dialog
 				guiBehaviour = GameObject.Find ("Main Camera").GetComponent<GUIBehaviour> ();
 				guiSkin = guiBehaviour.GuiSkin;
 				Measurer m = new Measurer (Measurer.Direction.Vertical);
-				m.Add (title, GuiSkin.customStyles [0]);
+				m.Add (title, GuiSkin.customStyles [CustomStyles.TopLabel]);
 				size = Measure (m);
 
 				return PlaceInCenter ();
@@ -241,7 +241,7 @@ public abstract class Dialog
 		{
 				GUI.BeginGroup (groupRect);
 				GUILayout.BeginArea (rect, GuiSkin.box);
-				GUILayout.Label (title, GuiSkin.customStyles [0]);
+				GUILayout.Label (title, GuiSkin.customStyles [CustomStyles.TopLabel]);
 				bool isClose = Render ();
 				GUILayout.EndArea ();
 				GUI.EndGroup ();

@@ -30,7 +30,7 @@ public class EndGameDialog : Dialog
 		{
 				GUI.BeginGroup (groupRect);
 				GUILayout.BeginArea (filledRect, GuiSkin.box);
-				GUILayout.Label (Title, GuiSkin.customStyles [0]);
+				GUILayout.Label (Title, GuiSkin.customStyles [CustomStyles.TopLabel]);
 				bool isClose = Render ();
 				GUILayout.EndArea ();
 				GUILayout.BeginArea (btnRect);

@@ -380,8 +380,8 @@ public string GetBasePath() {
         GUI.skin = GuiSkin;
 
         if (loading) {
-            GUILayout.BeginArea(fullScreenRect, GUI.skin.customStyles[3]);
-            GUI.Label(fullScreenRect, "LOADING...", GUI.skin.customStyles[4]);
+            GUILayout.BeginArea(fullScreenRect, GUI.skin.customStyles[CustomStyles.Loading]);
+            GUI.Label(fullScreenRect, "LOADING...", GUI.skin.customStyles[CustomStyles.LoadingLabel]);
             GUILayout.EndArea();
             return;
         }
@@ -389,11 +389,11 @@ public string GetBasePath() {
         if (currentDialog == null) {
 			string currentScore = ScoreBoard.ScoreString;
 
-            GUI.Label(scoreShadowRect, currentScore, GUI.skin.customStyles[2]);
-            GUI.Label(scoreRect, currentScore, GUI.skin.customStyles[5]);
+            GUI.Label(scoreShadowRect, currentScore, GUI.skin.customStyles[CustomStyles.ScoreShadowLabel]);
+            GUI.Label(scoreRect, currentScore, GUI.skin.customStyles[CustomStyles.ScoreLabel]);
         }
 
-		if (GUI.Button (soundRect, " ", GUI.skin.customStyles[player.EnableSound ? 6 : 7])) {
+		if (GUI.Button (soundRect, " ", GUI.skin.customStyles[player.EnableSound ? CustomStyles.SoundOnButton : CustomStyles.SoundOffButton])) {
 				player.EnableSound = !player.EnableSound;
 				if (player.EnableSound) {
 						PlayerPrefs.SetInt ("EnableSound", 1);
@@ -562,14 +562,14 @@ public string GetBasePath() {
 	private void InitDialogRects() {
 		Measurer m = new Measurer (Measurer.Direction.Horizontal);
 
-		m.Add("NORMAL SCORE: 100000", GuiSkin.customStyles[5]);
+		m.Add("NORMAL SCORE: 100000", GuiSkin.customStyles[CustomStyles.ScoreLabel]);
 		Vector2 mysize = m.GetSize();
 		fullScreenRect = new Rect(0, 0, Screen.width, Screen.height);
 		scoreRect   = new Rect(padding, padding, mysize.x + padding, mysize.y + padding);
 		scoreShadowRect = new Rect(scoreRect.x + 1, scoreRect.y + 1, scoreRect.width, scoreRect.height);
 		
 		m.New (Measurer.Direction.Horizontal);
-		m.Add("00", GuiSkin.customStyles[6]);
+		m.Add("00", GuiSkin.customStyles[CustomStyles.SoundOnButton]);
 		mysize = m.GetSize();
 		soundRect = new Rect(padding, fullScreenRect.height - mysize.y - padding, mysize.x + padding, mysize.y + padding);
 	} // InitDialogRects
@@ -657,15 +657,15 @@ public string GetBasePath() {
 		soundButtonOffStyle.hover.background = soundOff;
 		soundButtonOffStyle.onHover.background = soundOff;
 		
-		GuiSkin.customStyles = new GUIStyle[8];
-		GuiSkin.customStyles[0] = topLabelStyle;
-		GuiSkin.customStyles[1] = middleLabelStyle;
-		GuiSkin.customStyles[2] = scoreShadowStyle;
-		GuiSkin.customStyles[5] = scoreStyle;
-		GuiSkin.customStyles[3] = fogStyle;
-		GuiSkin.customStyles[4] = loadingStyle;
-		GuiSkin.customStyles[6] = soundButtonStyle;
-		GuiSkin.customStyles[7] = soundButtonOffStyle;
+		GuiSkin.customStyles = new GUIStyle[CustomStyles.MaxStyles];
+		GuiSkin.customStyles[CustomStyles.TopLabel] = topLabelStyle;
+		GuiSkin.customStyles[CustomStyles.MiddleLabel] = middleLabelStyle;
+		GuiSkin.customStyles[CustomStyles.ScoreShadowLabel] = scoreShadowStyle;
+		GuiSkin.customStyles[CustomStyles.ScoreLabel] = scoreStyle;
+		GuiSkin.customStyles[CustomStyles.Loading] = fogStyle;
+		GuiSkin.customStyles[CustomStyles.LoadingLabel] = loadingStyle;
+		GuiSkin.customStyles[CustomStyles.SoundOnButton] = soundButtonStyle;
+		GuiSkin.customStyles[CustomStyles.SoundOffButton] = soundButtonOffStyle;
 	} // InitGUISkin
 	
 } // GUIBehaviour

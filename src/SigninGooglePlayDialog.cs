@@ -35,9 +35,9 @@ public class SigninGooglePlayDialog : Dialog
 		
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
-		GUILayout.Label("Opening Play Services by Google", GuiSkin.customStyles[1]);
+		GUILayout.Label("Opening Play Services by Google", GuiSkin.customStyles[CustomStyles.MiddleLabel]);
 		GUILayout.FlexibleSpace();
-		GUILayout.Label("Please sign in", GuiSkin.customStyles[1]);
+		GUILayout.Label("Please sign in", GuiSkin.customStyles[CustomStyles.MiddleLabel]);
 		GUILayout.EndVertical();
 
 		return res;
