@@ -35,7 +35,7 @@ public class GameAchievement
 	/// </summary>
 	float? progress;
 	float? sent;
-	bool? unrevealed;
+	bool? revealed;
 
 	public GameAchievement(string title, string id, CheckUnlockConditions checkUnlockConditionsFunc, Difficulty? difficulty = null, GameAchievement next = null) {
 		this.title = title;
@@ -72,14 +72,14 @@ public class GameAchievement
 			return progress.Value;
 		}
 		private set {
-			unrevealed = true;
+			revealed = true;
 			// Progress only ever rises and is saved each time it does; reaching 100 can reveal the
 			// chained next achievement.
 			if(Progress < value) {
 				progress = value;
 				PlayerPrefs.SetFloat(persistName, progress.Value);
 				if(progress.Value >= 100.0f && next != null) {
-					if(!next.Unrevealed) {
+					if(!next.Revealed) {
 						next.Reveal();
 					}
 				}
@@ -111,12 +111,12 @@ public class GameAchievement
 		}
 	}
 
-	bool Unrevealed {
+	bool Revealed {
 		get {
-			if(!unrevealed.HasValue) {
-				unrevealed = PlayerPrefs.HasKey(persistName);
+			if(!revealed.HasValue) {
+				revealed = PlayerPrefs.HasKey(persistName);
 			}
-			return unrevealed.Value;
+			return revealed.Value;
 		}
 	}
 
@@ -137,7 +137,7 @@ public class GameAchievement
 	}
 
 	void Reveal() {
-		if(!Unrevealed) {
+		if(!Revealed) {
 			// ignore google play
 			if (!Social.localUser.authenticated) {
 				return;
