@@ -14,18 +14,18 @@ public class Ground : MonoBehaviour {
     }
 
     void Respawn() {
-        GameObject[] myTiles= GameObject.FindGameObjectsWithTag("Ground");
-        float leftMostPos= leftMax;
-        foreach(GameObject mytil in myTiles)
+        GameObject[] tiles= GameObject.FindGameObjectsWithTag("Ground");
+        float rightMostPos= leftMax;
+        foreach(GameObject tile in tiles)
         {
-            if(mytil.transform.position.x> leftMostPos)
+            if(tile.transform.position.x> rightMostPos)
             {
-                leftMostPos= mytil.transform.position.x;
+                rightMostPos= tile.transform.position.x;
             }
         }
         spawned = true;
         transform.position = 
-            new Vector3(leftMostPos + groundBlockSize,
+            new Vector3(rightMostPos + groundBlockSize,
                         transform.position.y, 
                         transform.position.z);
         RandomFlip();
