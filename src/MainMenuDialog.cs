@@ -37,11 +37,11 @@ public class MainMenuDialog : Dialog
     protected override bool Render()
     {
 		bool res = false;
-		bool isStarted = ScoreBoard.GameFinished;
+		bool gameFinished = ScoreBoard.GameFinished;
     GUILayout.BeginVertical();
     if (GUILayout.Button("EASY")) {
         res = true;
-				if (isStarted) {
+				if (gameFinished) {
 			Loading();
 		ScoreBoard.Restart(Difficulty.Easy);
 		}
@@ -51,7 +51,7 @@ public class MainMenuDialog : Dialog
 
     if (GUILayout.Button("NORMAL")) {
 		res = true;
-				if (isStarted) {
+				if (gameFinished) {
 			Loading();
 		ScoreBoard.Restart(Difficulty.Normal);
 		}
@@ -61,7 +61,7 @@ public class MainMenuDialog : Dialog
 
     if (GUILayout.Button("HARD")) {
 		res = true;
-				if (isStarted) {
+				if (gameFinished) {
 			Loading();
 		ScoreBoard.Restart(Difficulty.Hard);
 		}
