@@ -149,8 +149,8 @@ public class PlayerController : MonoBehaviour {
 		// An effect fires only if the contact point is more than about 0.45 units (squared
 		// distance 0.2) from the last one and the body has moved since, so resting contacts don't
 		// repeat it.
-		bool m = (lastStop - position).sqrMagnitude > 0.05f;
-		if ((lastCollide - pos).SqrMagnitude() > 0.2 && m) {
+		bool moved = (lastStop - position).sqrMagnitude > 0.05f;
+		if ((lastCollide - pos).SqrMagnitude() > 0.2 && moved) {
 			lastCollide = pos;
 			lastStop = position;
 			GameObject go = Instantiate(particle, pos, transform.rotation) as GameObject;
@@ -162,8 +162,8 @@ public class PlayerController : MonoBehaviour {
 		}
 		if (GameFinished)
 			return;
-		bool mask = ((1 << collision.gameObject.layer) & whatIsGround.value) != 0;
-		if (mask) {
+		bool onGround = ((1 << collision.gameObject.layer) & whatIsGround.value) != 0;
+		if (onGround) {
 			StartDyingFunc();
 		}
 	}
