@@ -272,9 +272,9 @@ public string GetBasePath() {
 						}
 		
 						// write bytes
-						byte[] pngShot = encoder.GetBytes();
+						byte[] jpgShot = encoder.GetBytes();
 						using (var stream = File.Create(filename + ".part")) {
-								stream.Write(pngShot, 0, pngShot.Length);
+								stream.Write(jpgShot, 0, jpgShot.Length);
 								stream.Flush();
 						}
 						File.Move(filename + ".part", filename);
@@ -601,9 +601,7 @@ public string GetBasePath() {
 		buttonStyle.margin = new RectOffset(0, 0, 0, padding);
 		buttonStyle.padding = new RectOffset(padding * 2, padding * 2, paddingTopBottom, paddingBottom);
 		
-		GUIStyle buttonStyleBig = labelStyle;
-		
-		boxStyle.fontSize = buttonStyle.fontSize = buttonStyleBig.fontSize = Mathf.RoundToInt(height);
+		boxStyle.fontSize = buttonStyle.fontSize = labelStyle.fontSize = Mathf.RoundToInt(height);
 		
 		GUIStyle scoreStyle = new GUIStyle(GuiSkin.label);
 		scoreStyle.name = "scoreLabel";
