@@ -6,26 +6,26 @@ using UnityEngine;
 
 public class PluginTest : MonoBehaviour
 {
-	AndroidJavaClass pluginTutorialActivityJavaClass = null;
+	AndroidJavaClass pluginTestJavaClass = null;
 	private Rect fullScreenRect;
 	// Use this for initialization
 	void Start () {
 		// The calling thread must be attached to the Java VM before any Java class is used.
 		UnityEngine.AndroidJNI.AttachCurrentThread();
 
-		pluginTutorialActivityJavaClass = new UnityEngine.AndroidJavaClass("ru.dorrilin.play.TappyBird.PluginTest");
+		pluginTestJavaClass = new UnityEngine.AndroidJavaClass("ru.dorrilin.play.TappyBird.PluginTest");
 
-		fullScreenRect = new Rect(10, 100, Screen.width - 10, (int)(Screen.height - 100));
+		fullScreenRect = new Rect(10, 100, Screen.width - 10, Screen.height - 100);
 	}
 
 	void OnGUI()
 	{
-		if (pluginTutorialActivityJavaClass != null)   //This if check is just included for good measure.
+		if (pluginTestJavaClass != null)   //This if check is just included for good measure.
 		{
 			//This is the firts area of the GUILayout
 			GUILayout.BeginArea(fullScreenRect);
 			GUI.Label(new Rect(0, 0, fullScreenRect.width, fullScreenRect.height),
-				 pluginTutorialActivityJavaClass.CallStatic<int>("getNumber").ToString());
+				 pluginTestJavaClass.CallStatic<int>("getNumber").ToString());
 			//This ends the first area of the GUILayout
 			GUILayout.EndArea();
 		}
