@@ -1,7 +1,7 @@
 /*
  * Stand-in for Google Play Games, a sign-in service that is not rebuilt here: sign-in answers
- * half a second on (no where PLAYGAMES_SIGNIN=refuse), and the platform keeps in memory what it
- * is sent, answering false while PLAYGAMES_OFFLINE=1. Its screens are printed.
+ * half a second on, yes, or no where PLAYGAMES_SIGNIN=refuse; the platform keeps in memory what
+ * it is sent, answering false while PLAYGAMES_OFFLINE=1. Its screens are printed.
  */
 using System;
 using System.Collections.Generic;
